@@ -48,6 +48,8 @@ public class ReadFromOH : MonoBehaviour
         {
             Destroy(gameObject);
         }
+        allitems.Clear();
+        offitems.Clear();
 
         y = 10;        
         if (thesitemap == null || thesitemap.homepage == null || thesitemap.homepage.widgets == null)
