@@ -36,8 +36,8 @@ public class Game
         game.menu.AddComponent<MenuClick>();
         game.settings = new GameObject("Settings");
         foreach (string name in new[] { "Hostname", "Sitemap", "Username", "Password" })
-            Child(name, game.settings).AddComponent<InputField>();
-        Child("Simulate", game.settings).AddComponent<Toggle>();
+            Child(name, game.settings).AddComponent<InputField>().gameObject.AddComponent<SaveSettings>();
+        Child("Simulate", game.settings).AddComponent<Toggle>().gameObject.AddComponent<SaveSettings>();
         game.gameover = new GameObject("GameOver");
         game.points = new GameObject("Points").AddComponent<Text>();
         game.points.text = "0";
@@ -64,8 +64,6 @@ public class Game
     {
         GameObject child = new GameObject(name);
         child.transform.parent = parent.transform;
-        if (parent.name == "Settings")
-            child.AddComponent<SaveSettings>();
         return child;
     }
 
