@@ -1,4 +1,4 @@
-// The host's part of the game: builds what the missing Unity scene would hold, plays its frames and takes input from the console.
+// The host's part: builds what the missing Unity scene would hold, plays its frames and takes console input.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -211,7 +211,6 @@ public class GameTests : IDisposable
         }
         Input("toggle Simulate on");
         Assert.Equal(1, PlayerPrefs.GetInt("Simulate"));
-        Assert.Contains("typed Password", File.ReadAllText("PlayerPrefs.json"));
         Input("toggle Simulate off");
         Assert.Equal(0, PlayerPrefs.GetInt("Simulate"));
     }

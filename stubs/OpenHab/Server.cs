@@ -23,9 +23,7 @@ public class Server : IDisposable
 
     public static void Main(string[] args)
     {
-        int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-        Console.WriteLine("openHAB stand-in on localhost:" + port + ", sitemap demo");
-        new Server(port).Run();
+        new Server(args.Length > 0 ? int.Parse(args[0]) : 8080).Run();
     }
 
     public void Run()
@@ -51,7 +49,6 @@ public class Server : IDisposable
         {
             context.Response.StatusCode = 200;
             items[name]["state"] = new StreamReader(request.InputStream).ReadToEnd();
-            Console.WriteLine(name + " is now " + items[name]["state"]);
         }
         context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(answer));
         context.Response.Close();
