@@ -93,12 +93,26 @@ public class GameTests : IDisposable
     public void DarkLampsLightUpUntilTheGameIsOver()
     {
         Play();
+        Input("key escape");
+        Play(100, 10f);
+        Input("key escape");
+        Play();
+        Assert.NotEmpty(ReadFromOH.offitems);
         PlayUntilNoDarkLamp();
         Assert.Equal("Lamp_ON (Instance)", Material("Hall_Light"));
         Assert.Equal("ON", State("Hall_Light"));
         Assert.Equal("ON", State("Bedroom_Light"));
         Assert.True(game.gameover.activeSelf);
         Assert.False(game.crossHair.activeSelf);
+    }
+
+    [Fact]
+    public void LampsLightUpWithOpenHabGone()
+    {
+        Play();
+        openHab.Dispose();
+        PlayUntilNoDarkLamp();
+        Assert.True(game.gameover.activeSelf);
     }
 
     [Fact]

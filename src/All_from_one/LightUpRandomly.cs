@@ -17,7 +17,7 @@ public class LightUpRandomly : MonoBehaviour
         while (true)
         {
             int t = Random.Range(3, 10);
-            yield return new WaitForSeconds(t / (speed++ / 10));
+            yield return new WaitForSeconds(t / (speed++ / 10f));
             if (VariousKeys.inMenu == false && ReadFromOH.offitems.Count>0)
             {
                 int n = Random.Range(0, ReadFromOH.offitems.Count);
@@ -34,7 +34,14 @@ public class LightUpRandomly : MonoBehaviour
                 }
                 if(PlayerPrefs.GetInt("Simulate") == 0)
                 {
-                    Shooting.HttpPut(rend.name, "ON");
+                    try
+                    {
+                        Shooting.HttpPut(rend.name, "ON");
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.Log(e.Message);
+                    }
                 }
             }
         }
