@@ -54,7 +54,7 @@ public class ReadFromOH : MonoBehaviour
         y = 10;        
         if (thesitemap == null || thesitemap.homepage == null || thesitemap.homepage.widgets == null)
         { // Write error message
-            Transform child = (Transform)Instantiate(itemName, new Vector3(0, 2, 0), Quaternion.identity);
+            Transform child = Instantiate(itemName, new Vector3(0, 2, 0), Quaternion.identity);
             TextMesh msh = child.GetComponent<TextMesh>();
             msh.text = "Error fetching sitemap!\nPress ESC to change your configuration.";
             msh.fontSize = 128;
@@ -81,11 +81,11 @@ public class ReadFromOH : MonoBehaviour
             float randomy = UnityEngine.Random.Range(-1500, 1500) / 100f;
             float randomz = UnityEngine.Random.Range(10, 500);
 
-            Transform child2 = (Transform)Instantiate(itemIcon, new Vector3(randomx, randomz, randomy), Quaternion.identity);
+            Transform child2 = Instantiate(itemIcon, new Vector3(randomx, randomz, randomy), Quaternion.identity);
             child2.name = widget.item.name;
             child2.tag = "Item";
 
-            Transform child = (Transform)Instantiate(itemName, child2);
+            Transform child = Instantiate(itemName, child2);
             TextMesh msh = child.GetComponent<TextMesh>();
             msh.text = widget.label;
             child.tag = "Item";
@@ -119,7 +119,7 @@ public class ReadFromOH : MonoBehaviour
 
     private static void DrawWidgetRecursiveOldOrdered(Widget widget, int level = 0)
     {
-        Transform child = (Transform)Instantiate(itemName, new Vector3(0, y-- * 2, 0), Quaternion.identity);
+        Transform child = Instantiate(itemName, new Vector3(0, y-- * 2, 0), Quaternion.identity);
         TextMesh msh = child.GetComponent<TextMesh>();
         msh.text = widget.label;
         child.tag = "Item";
@@ -135,7 +135,7 @@ public class ReadFromOH : MonoBehaviour
 
         if (widget.item.type == "Switch")
         {
-            Transform child2 = (Transform)Instantiate(itemIcon, new Vector3(-2, y * 2, 0), Quaternion.identity);
+            Transform child2 = Instantiate(itemIcon, new Vector3(-2, y * 2, 0), Quaternion.identity);
             child2.name = widget.item.name;
             child2.tag = "Item";
             child.parent = child2;
