@@ -15,7 +15,7 @@ public class FollowIcon : MonoBehaviour
     {
         if (thisparent != null)
         {
-            thistrans.position = thisparent.position + new Vector3(0, 1, 0);
+            thistrans.position = thisparent.position + Vector3.up;
             thistrans.LookAt(Camera.main.transform); 
             thistrans.Rotate(Vector3.up - new Vector3(0f, 180f, 0f));
         }

@@ -126,10 +126,10 @@ public class ReadFromOH : MonoBehaviour
         switch (widget.item.state)
         {
             case "ON":
-                msh.color = new Color(0, 1, 0);
+                msh.color = Color.green;
                 break;
             case "OFF":
-                msh.color = new Color(1, 0, 0);
+                msh.color = Color.red;
                 break;
         }
 

@@ -66,6 +66,7 @@ public struct Color
     public Color(float r, float g, float b) => (this.r, this.g, this.b, a) = (r, g, b, 1f);
 
     public static Color red => new Color(1f, 0f, 0f);
+    public static Color green => new Color(0f, 1f, 0f);
 }
 
 public struct Ray
