@@ -78,14 +78,14 @@ public class ReadFromOH : MonoBehaviour
             // Widgets on random positions in 3d space
             
             float randomx = UnityEngine.Random.Range(-1500, 1500) / 100f;
-            float randomy = UnityEngine.Random.Range(-1500, 1500) / 100f;
-            float randomz = UnityEngine.Random.Range(10, 500);
+            float randomz = UnityEngine.Random.Range(-1500, 1500) / 100f;
+            float randomy = UnityEngine.Random.Range(10, 500);
 
-            Transform child2 = Instantiate(itemIcon, new Vector3(randomx, randomz, randomy), Quaternion.identity);
-            child2.name = widget.item.name;
-            child2.tag = "Item";
+            Transform icon = Instantiate(itemIcon, new Vector3(randomx, randomy, randomz), Quaternion.identity);
+            icon.name = widget.item.name;
+            icon.tag = "Item";
 
-            Transform child = Instantiate(itemName, child2);
+            Transform child = Instantiate(itemName, icon);
             TextMesh msh = child.GetComponent<TextMesh>();
             msh.text = widget.label;
             child.tag = "Item";
@@ -94,18 +94,18 @@ public class ReadFromOH : MonoBehaviour
             switch (widget.item.state)
             {
                 case "ON":                    
-                    mats = child2.gameObject.GetComponent<Renderer>().materials;
+                    mats = icon.gameObject.GetComponent<Renderer>().materials;
                     mats[0] = mtrlon;
-                    child2.gameObject.GetComponent<Renderer>().materials = mats;
+                    icon.gameObject.GetComponent<Renderer>().materials = mats;
                     break;
                 case "OFF":
-                    mats = child2.gameObject.GetComponent<Renderer>().materials;
+                    mats = icon.gameObject.GetComponent<Renderer>().materials;
                     mats[0] = mtrloff;
-                    child2.gameObject.GetComponent<Renderer>().materials = mats;
-                    offitems.Add(child2.gameObject);
+                    icon.gameObject.GetComponent<Renderer>().materials = mats;
+                    offitems.Add(icon.gameObject);
                     break;
             }
-            allitems.Add(child2.gameObject);
+            allitems.Add(icon.gameObject);
             child.localPosition = new Vector3(0, 2000, 0); // Move the text far away
 
  
@@ -135,10 +135,10 @@ public class ReadFromOH : MonoBehaviour
 
         if (widget.item.type == "Switch")
         {
-            Transform child2 = Instantiate(itemIcon, new Vector3(-2, y * 2, 0), Quaternion.identity);
-            child2.name = widget.item.name;
-            child2.tag = "Item";
-            child.parent = child2;
+            Transform icon = Instantiate(itemIcon, new Vector3(-2, y * 2, 0), Quaternion.identity);
+            icon.name = widget.item.name;
+            icon.tag = "Item";
+            child.parent = icon;
         }
 
         foreach (Widget thewidget in widget.widgets)
