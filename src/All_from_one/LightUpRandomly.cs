@@ -36,7 +36,7 @@ public class LightUpRandomly : MonoBehaviour
                 {
                     try
                     {
-                        Shooting.HttpPut(rend.name, "ON");
+                        Shooting.HttpPost(rend.name, "ON");
                     }
                     catch (System.Exception e)
                     {

@@ -25,7 +25,7 @@ public class Shooting : MonoBehaviour
 
                 if (PlayerPrefs.GetInt("Simulate") == 0)
                 {
-                    HttpPut(objectHit.name, "OFF");
+                    HttpPost(objectHit.name, "OFF");
                 }
                 Material[] mats = objectHit.gameObject.GetComponent<Renderer>().materials;
                 // Set the score in the points variable if the light is on
@@ -46,7 +46,7 @@ public class Shooting : MonoBehaviour
         }
     }
 
-    public static void HttpPut(string itemname, string state)
+    public static void HttpPost(string itemname, string state)
     {
         string theHost = "http://" + PlayerPrefs.GetString("hostname") + "/rest/items/" + itemname;
         Debug.Log("URL: " + theHost);
