@@ -48,9 +48,9 @@ public class Shooting : MonoBehaviour
 
     public static void HttpPost(string itemname, string state)
     {
-        string theHost = "http://" + PlayerPrefs.GetString("hostname") + "/rest/items/" + itemname;
-        Debug.Log("URL: " + theHost);
-        WebRequest request = WebRequest.Create(theHost);
+        string url = "http://" + PlayerPrefs.GetString("hostname") + "/rest/items/" + itemname;
+        Debug.Log("URL: " + url);
+        WebRequest request = WebRequest.Create(url);
         request.Method = "POST";
         request.Timeout = 100000;
         request.ContentType = "text/plain";
